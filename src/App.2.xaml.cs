@@ -1,0 +1,10 @@
+namespace SBSettingApp {
+    using System.Windows;
+    
+    
+    /// <summary>
+    /// App.xaml の相互作用ロジック
+    /// </summary>
+    public partial class App : Application {
+    }
+}
