@@ -97,7 +97,7 @@ namespace SBSettingApp
             }
             catch (Exception)
             {
-                MessageBox.Show("Error: " + selectedCOM + "cannot open.");
+                MessageBox.Show("Error: " + SerialSetting.selectedCOM + "cannot open.");
                 return false;
             }
 
