@@ -169,8 +169,8 @@ namespace SBSettingApp
             // Replaced by ResponseWait, which always allocates a fresh 29-slot array.
             string[] responseparam = new string[29];
 
-            // Counts response lines: with slot 0 and the "OK" slot skipped, lines 1 to 27 are
-            // scanned for each parameter number.
+            // Counts response lines: with the "OK" slot skipped, lines 0 to 27 are scanned for
+            // each parameter number.
             int paramsize = 29; //(No.3(3)+No.10(15+1)+No.18(9+1)+No.27(10)+NULL(1))
             string[] fbuf = new string[24];
             char[] delimiter = new char[] { ',', '\r', '\n' };
@@ -197,7 +197,7 @@ namespace SBSettingApp
                 param[i] = "";
                 // Searches every line for the one whose leading field equals i, so lines may
                 // arrive in any order. A null or non-numeric line makes Split or int.Parse throw.
-                for (int j = 1; j < paramsize - 1; j++)
+                for (int j = 0; j < paramsize - 1; j++)
                 {
                     fbuf = responseparam[j].Split(delimiter);
                     if (int.Parse(fbuf[0]) == i)
