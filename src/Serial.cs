@@ -60,7 +60,10 @@ namespace SBSettingApp
             parity = System.IO.Ports.Parity.None;
             databits = 8;
             stopbits = System.IO.Ports.StopBits.One;
+            Close();
             port = new SerialPort();
+            port.NewLine = NEWLINE;
+            port.ReadTimeout = TIMEOUT;
         }
 
         //*****************************************************************

@@ -129,6 +129,17 @@ namespace SBSettingApp.Tests
         }
 
         [Fact]
+        public void InitializedPortStillSpeaksInCrlfLines()
+        {
+            Serial serial = new Serial();
+            serial.Initialize();
+            Assert.True(serial.Open());
+            Assert.True(serial.Writeln("para,save"));
+            Assert.Equal("OK", serial.Readln());
+            serial.Close();
+        }
+
+        [Fact]
         public void PortNeverOpenedGivesNoOpen()
         {
             Assert.Equal(ERR.NOOPEN, new Command().ParaDump(ref param));
