@@ -166,9 +166,10 @@ namespace SBSettingApp
             int i;
             int tmpcnt = 0;
             int tmpcnt2 = 0;
-            // model lists the distinct values in order of first appearance, with room for four.
-            // tmpcnt indexes the run being read, and tmpcnt2 always moves with it.
-            string[] model = new string[4];
+            // model lists the distinct values in order of first appearance, with room for five:
+            // the four models and "-1" for an unselected port. tmpcnt indexes the run being read,
+            // and tmpcnt2 always moves with it.
+            string[] model = new string[5];
             bool flg_9999 = false;
             bool flg_new = true;
 
