@@ -438,97 +438,104 @@ namespace SBSettingApp
             for (i = 1; i <= 28; i++)
             {
                 paramcheck = false;
-                switch (i)
+                try
                 {
-                    case 1:
-                        // Every case calls Parse, so an empty or non-numeric entry throws instead
-                        // of returning false.
-                        if (float.Parse(param[i]) < 1.0f || float.Parse(param[i]) > 15.0f)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 2:
-                        if (int.Parse(param[i]) != 100)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 3:
-                        if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > iset_machine)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 6:
-                    case 7:
-                    case 8:
-                    case 9:        //タブレット/スマホ/PC/モバイルの大電流
-                    case 10:
-                    case 11:
-                    case 12:
-                    case 13:       //タブレット/スマホ/PC/モバイルの中電流
-                    case 14:
-                    case 15:
-                    case 16:
-                    case 17:       //タブレット/スマホ/PC/モバイルの小電流
-                        // No.6 to No.17 must each lie between 1 and the value of No.24 inclusive.
-                        // If No.24 is 0, every one of them fails.
-                        if (int.Parse(param[i]) < 1 || int.Parse(param[i]) > int.Parse(param[24]))
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 18:
-                    case 19:
-                    case 20:       //全充電/均等化充電完了/メンテナンス充電完了電流
-                        if (int.Parse(param[i]) < 1 || int.Parse(param[i]) > 99)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 21:       //全充電サイクル
-                        if (int.Parse(param[i]) < 100 || int.Parse(param[i]) > 9900)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 22:
-                        if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 23:      //過電流BIT
-                        if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 24:      //電流BIT
-                        if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 1800)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 25:      // PWM出力時間
-                        if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 26:      // /* USB切替スレッショルド */
-                        if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 999)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
-                    case 27:      //FWリビジョン（参照のみ）
-                        if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
-                        {
-                            paramcheck = true;
-                        }
-                        break;
+                    switch (i)
+                    {
+                        case 1:
+                            if (float.Parse(param[i]) < 1.0f || float.Parse(param[i]) > 15.0f)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 2:
+                            if (int.Parse(param[i]) != 100)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 3:
+                            if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > iset_machine)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 6:
+                        case 7:
+                        case 8:
+                        case 9:        //タブレット/スマホ/PC/モバイルの大電流
+                        case 10:
+                        case 11:
+                        case 12:
+                        case 13:       //タブレット/スマホ/PC/モバイルの中電流
+                        case 14:
+                        case 15:
+                        case 16:
+                        case 17:       //タブレット/スマホ/PC/モバイルの小電流
+                            // No.6 to No.17 must each lie between 1 and the value of No.24 inclusive.
+                            // If No.24 is 0, every one of them fails.
+                            if (int.Parse(param[i]) < 1 || int.Parse(param[i]) > int.Parse(param[24]))
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 18:
+                        case 19:
+                        case 20:       //全充電/均等化充電完了/メンテナンス充電完了電流
+                            if (int.Parse(param[i]) < 1 || int.Parse(param[i]) > 99)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 21:       //全充電サイクル
+                            if (int.Parse(param[i]) < 100 || int.Parse(param[i]) > 9900)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 22:
+                            if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 23:      //過電流BIT
+                            if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 24:      //電流BIT
+                            if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 1800)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 25:      // PWM出力時間
+                            if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 26:      // /* USB切替スレッショルド */
+                            if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 999)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                        case 27:      //FWリビジョン（参照のみ）
+                            if (int.Parse(param[i]) < 0 || int.Parse(param[i]) > 99)
+                            {
+                                paramcheck = true;
+                            }
+                            break;
+                    }
+                }
+                catch (Exception)
+                {
+                    // An empty, non-numeric or overlong entry fails its check like a value out
+                    // of range.
+                    paramcheck = true;
                 }
 
                 if (paramcheck == true)
@@ -583,38 +590,45 @@ namespace SBSettingApp
             }
 
             //合わせこみ完了電流値連動チェック
-            if (int.Parse(param[6]) <= int.Parse(param[10]) ||
-                int.Parse(param[10]) <= int.Parse(param[14]))
+            try
             {
-                result = false;
-                errortext2 += "タブレットの電流値(No.6/No.7/No.8)の値が適切でありません。\n";
-                // Only records that some ordering error happened; the message text accumulates
-                // every failing device.
-                err_no = 1;
-            }
+                if (int.Parse(param[6]) <= int.Parse(param[10]) ||
+                    int.Parse(param[10]) <= int.Parse(param[14]))
+                {
+                    result = false;
+                    errortext2 += "タブレットの電流値(No.6/No.7/No.8)の値が適切でありません。\n";
+                    // Only records that some ordering error happened; the message text accumulates
+                    // every failing device.
+                    err_no = 1;
+                }
 
-            if (int.Parse(param[7]) <= int.Parse(param[11]) ||
-                int.Parse(param[11]) <= int.Parse(param[15]))
-            {
-                result = false;
-                errortext2 += "スマートフォンの電流値(No.9/No.10/No.11)の値が適切でありません。\n";
-                err_no = 2;
-            }
+                if (int.Parse(param[7]) <= int.Parse(param[11]) ||
+                    int.Parse(param[11]) <= int.Parse(param[15]))
+                {
+                    result = false;
+                    errortext2 += "スマートフォンの電流値(No.9/No.10/No.11)の値が適切でありません。\n";
+                    err_no = 2;
+                }
 
-            if (int.Parse(param[8]) <= int.Parse(param[12]) ||
-                int.Parse(param[12]) <= int.Parse(param[16]))
-            {
-                result = false;
-                errortext2 += "PCタブレットの電流値(No.12/No.13/No.14)の値が適切でありません。\n";
-                err_no = 3;
-            }
+                if (int.Parse(param[8]) <= int.Parse(param[12]) ||
+                    int.Parse(param[12]) <= int.Parse(param[16]))
+                {
+                    result = false;
+                    errortext2 += "PCタブレットの電流値(No.12/No.13/No.14)の値が適切でありません。\n";
+                    err_no = 3;
+                }
 
-            if (int.Parse(param[9]) <= int.Parse(param[13]) ||
-                int.Parse(param[13]) <= int.Parse(param[17]))
+                if (int.Parse(param[9]) <= int.Parse(param[13]) ||
+                    int.Parse(param[13]) <= int.Parse(param[17]))
+                {
+                    result = false;
+                    errortext2 += "モバイルの電流値(No.15/No.16/No.17)の値が適切でありません。\n";
+                    err_no = 4;
+                }
+            }
+            catch (Exception)
             {
-                result = false;
-                errortext2 += "モバイルの電流値(No.15/No.16/No.17)の値が適切でありません。\n";
-                err_no = 4;
+                // A current that is not a number has already been reported by the range check.
             }
 
             // Up to two dialogs are shown: one for range errors and one for ordering errors.
