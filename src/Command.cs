@@ -204,10 +204,10 @@ namespace SBSettingApp
                     {
                         if (i == 28)
                         {
-                            // Parameter 28 is taken from line i-1 (line 27) as its text after the
+                            // Parameter 28 is taken from the line it matched as its text after the
                             // first three characters, so any commas it holds are kept. Example:
                             // "28,abc,d" gives "abc,d".
-                            param[i] = responseparam[i - 1].Substring(3);
+                            param[i] = responseparam[j].Substring(3);
                             break;
                         }
                         param[i] = fbuf[1];
@@ -223,7 +223,8 @@ namespace SBSettingApp
         //Name    : ParaSet
         //Outline : パラメータ1件の変更
         //
-        //Return  : int     -3:Handshake Error
+        //Return  : int     -2:Port Close
+        //         -3:Handshake Error
         //         -5:No Receive
         //         0: Success 受領 
         //Note    : 
@@ -234,6 +235,11 @@ namespace SBSettingApp
             string[] responseparam;
             string transtr;
             float param1;
+
+            if (openflag == false)
+            {
+                return -2;//Port Close
+            }
 
             if (no == 1)
             {
@@ -407,9 +413,9 @@ namespace SBSettingApp
         /// </summary>
         public void PortClose()
         {
-            // openflag is not cleared here, so later commands pass the Command-level check and are
-            // then rejected by Serial's own flag (-3 or -4).
+            // openflag is cleared, so later commands return -2 until the next PortOpen.
             port.Close();
+            openflag = false;
         }
 
         //*****************************************************************
