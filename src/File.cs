@@ -93,6 +93,7 @@ namespace SBSettingApp
             int i;
             string[] fbuf = new string[24];
             char[] delimiter = new char[] { ',', '\r', '\n' };
+            StreamReader tr = null;
 
 
             OpenFileDialog ofd = new OpenFileDialog();
@@ -113,7 +114,7 @@ namespace SBSettingApp
                 {
                     string strPathName = ofd.FileName;
 
-                    StreamReader tr = new StreamReader(
+                    tr = new StreamReader(
                     strPathName,
                     System.Text.Encoding.GetEncoding("shift_jis"));
 
@@ -162,6 +163,10 @@ namespace SBSettingApp
             }
             catch (Exception)
             {
+                if (tr != null)
+                {
+                    tr.Close();
+                }
                 ofd.Dispose();
                 result = false;
             };

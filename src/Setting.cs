@@ -110,15 +110,20 @@ namespace SBSettingApp
             }
             //読み込むファイル名と拡張子を指定
             XmlSerializer xmlformat = new XmlSerializer(typeof(Serial_Setting));
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = new StreamReader(filename, new System.Text.UTF8Encoding(false));
+                sr = new StreamReader(filename, new System.Text.UTF8Encoding(false));
                 // A corrupt file shows a message and leaves Serial as it was.
                 Serial = (Serial_Setting)xmlformat.Deserialize(sr);
                 sr.Close();
             }
             catch (Exception)
             {
+                if (sr != null)
+                {
+                    sr.Close();
+                }
                 MessageBox.Show("Error: '" + filename + "' cannot read.");
             }
         }
