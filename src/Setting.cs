@@ -4,7 +4,6 @@ using System.IO.Ports;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using System.Text;
 
 
 namespace SBSettingApp
