@@ -47,31 +47,31 @@ namespace SBSettingApp
         private int ResponseWait(out string[] strarray)
         {
             // Holds at most 29 lines; a reply that has not ended by the 29th line gives -5.
-            strarray = new string[29];
+            strarray = new string[CONST.SB_PARAMETER_NUM];
 
             string strtmp = "";
             int listnum;
             // Kept at -5 unless a terminator or a read failure is seen, so a reply that uses all
             // 29 slots without "OK" is reported as overflow.
-            int retflag = -5;   //No Response
+            int retflag = ERR.OVERFLOW;   //No Response
 
 
             if (openflag == false)
             {
-                return -2;  //Port Close
+                return ERR.NOOPEN;  //Port Close
             }
 
-            for (listnum = 0; listnum < 29; listnum++)
+            for (listnum = 0; listnum < CONST.SB_PARAMETER_NUM; listnum++)
             {
                 // Readln blocks for up to the port's read timeout and gives "<<ERROR>>" on timeout
                 // or a closed port.
                 strtmp = port.Readln();   // Read from SB : Receive第１段階
 
                 //Check Error
-                if (strtmp == "<<ERROR>>")
+                if (strtmp == CONST2.READERROR)
                 {
                     // The error marker is not stored, so the slot for that line stays null.
-                    retflag = -4;   //Response Error(Timeout)
+                    retflag = ERR.CMDRESPONSE;   //Response Error(Timeout)
                     Console.WriteLine("Response Error.");
                     break;
                 }
@@ -79,27 +79,27 @@ namespace SBSettingApp
                 strarray[listnum] = strtmp;
                 // The terminator is stored before the checks, so on success strarray[listnum]
                 // holds "OK".
-                if (strtmp == "OK")
+                if (strtmp == CONST.CMD_RESPONSECODE_OK)
                 {
-                    retflag = 0;    //Status Success
+                    retflag = ERR.NOERROR;    //Status Success
                     Console.WriteLine("Response NoError(Success).");
                     break;
                 }
 
                 //Check Status Error("NG")
-                if (strtmp == "NG")
+                if (strtmp == CONST.CMD_RESPONSECODE_NG)
                 {
-                    retflag = -1;   //Status Error
+                    retflag = ERR.CMDSTATUS;   //Status Error
                     Console.WriteLine("Response Status Error.");
                     break;
                 }
 
                 //Check Parameter Error On Write
-                if (strtmp == "ER")
+                if (strtmp == CONST.CMD_RESPONSECODE_ER)
                 {
                     // "ER" is the station's parameter-error reply and is reported as -1, the same
                     // as "NG".
-                    retflag = -1;   //Status Error
+                    retflag = ERR.CMDSTATUS;   //Status Error
                     Console.WriteLine("Response Error.");
                     break;
                 }
@@ -126,18 +126,18 @@ namespace SBSettingApp
 
             if (openflag == false)
             {
-                return -2;//Port Close
+                return ERR.NOOPEN;//Port Close
             }
 
             transtr = "para,init";
             if (port.Writeln(transtr) == false)   // Send from HOST
             {
-                return -3;//Handshake Error
+                return ERR.CMDSEND;//Handshake Error
             }
 
             // The reply lines are discarded; only the status matters here.
             retflag = this.ResponseWait(out responseparam);
-            if (retflag == 0)
+            if (retflag == ERR.NOERROR)
             {
                 // A successful init is followed by a save, so the result of the save is what gets
                 // returned.
@@ -177,22 +177,22 @@ namespace SBSettingApp
 
             if (openflag == false)
             {
-                return -2;//Port Close
+                return ERR.NOOPEN;//Port Close
             }
 
             transtr = "para,read";
 
             if (port.Writeln(transtr) == false)   // Send from HOST
             {
-                return -3;//Handshake Error
+                return ERR.CMDSEND;//Handshake Error
             }
 
             retflag = this.ResponseWait(out responseparam);
-            if (retflag != 0) { return retflag; }
+            if (retflag != ERR.NOERROR) { return retflag; }
 
             // param must have at least 29 slots; indexes 1 to 28 are filled and slot 0 is left
             // untouched.
-            for (int i = 1; i < 29; i++)
+            for (int i = 1; i < CONST.SB_PARAMETER_NUM; i++)
             {
                 param[i] = "";
                 // Searches every line for the one whose leading field equals i, so lines may
@@ -238,7 +238,7 @@ namespace SBSettingApp
 
             if (openflag == false)
             {
-                return -2;//Port Close
+                return ERR.NOOPEN;//Port Close
             }
 
             if (no == 1)
@@ -263,24 +263,24 @@ namespace SBSettingApp
  
             if (port.Writeln(transtr) == false)   // Send from HOST
             {
-                return -3;//Handshake Error
+                return ERR.CMDSEND;//Handshake Error
             }
 
             //3回リトライ処理
             retflag = ResponseWait(out responseparam);
             // After a failed reply the same line is sent up to 3 more times, so there are at most
             // 4 attempts; the last status is returned.
-            if (retflag != 0)
+            if (retflag != ERR.NOERROR)
             {
                 for (int i = 0; i < 3; i++)
                 {
                     Console.WriteLine("Retransmission = " + transtr);
                     if (port.Writeln(transtr) == false)   // Send from HOST
                     {
-                        return -3;//Handshake Error
+                        return ERR.CMDSEND;//Handshake Error
                     }
                     retflag = ResponseWait(out responseparam);
-                    if (retflag == 0)
+                    if (retflag == ERR.NOERROR)
                         break;
                 }
             }
@@ -310,13 +310,13 @@ namespace SBSettingApp
 
             if (openflag == false)
             {
-                return -2;//Port Close
+                return ERR.NOOPEN;//Port Close
             }
 
             transtr = "para,save";
             if (port.Writeln(transtr) == false)   // Send from HOST
             {
-                return -3;//Handshake Error
+                return ERR.CMDSEND;//Handshake Error
             }
 
             retflag = ResponseWait(out responseparam);
@@ -336,12 +336,12 @@ namespace SBSettingApp
         public int ParaAllSet(string[] param)
         {
             int retflag;
-            int result = 0;
+            int result = ERR.NOERROR;
             bool checkresult;
 
             if (openflag == false)
             {
-                return -2;//Port Close
+                return ERR.NOOPEN;//Port Close
             }
 
             // All values are range-checked before anything is sent, so a bad set writes nothing to
@@ -363,7 +363,7 @@ namespace SBSettingApp
                 else
                 {
                     retflag = ParaSet(i, param[i]);
-                    if (retflag != 0)
+                    if (retflag != ERR.NOERROR)
                     {
                         result = retflag;
                         // Stops at the first parameter that still fails after its retries. The
@@ -372,7 +372,7 @@ namespace SBSettingApp
                     }
                 }
             }
-            if (result == 0)
+            if (result == ERR.NOERROR)
             {
                 // Saves only after all parameters were accepted.
                 result = ParaSave();
@@ -677,7 +677,7 @@ namespace SBSettingApp
 
             if (openflag == false)
             {
-                return -2;//Port Close
+                return ERR.NOOPEN;//Port Close
             }
 
             //Get time.
@@ -702,7 +702,7 @@ namespace SBSettingApp
                                 second.ToString("D2");
             if (port.Writeln(transtr) == false)   // Send from HOST
             {
-                return -3;//Handshake Error
+                return ERR.CMDSEND;//Handshake Error
             }
             retflag = ResponseWait(out responseparam);
 

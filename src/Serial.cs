@@ -164,11 +164,11 @@ namespace SBSettingApp
         //*****************************************************************
         public string Readln()
         {
-            string strtmp = "<<ERROR>>";
+            string strtmp = CONST2.READERROR;
 
             if (openflag == false)
             {
-                return "<<ERROR>>";
+                return CONST2.READERROR;
             }
             try
             {
@@ -180,7 +180,7 @@ namespace SBSettingApp
             }
             catch (Exception)
             {
-                strtmp = "<<ERROR>>";
+                strtmp = CONST2.READERROR;
             }
 
             return strtmp;
