@@ -31,10 +31,9 @@ namespace SBSettingApp
             // it takes precedence.
             string lang = System.Environment.GetEnvironmentVariable("TEMP_LANG");
             if (lang != null) SetCurrentCulture(lang);
-            string[] Args = e.Args;
-            if (Args.Length > 0)
+            if (e.Args.Length > 0)
             {
-                SetCurrentCulture(Args[0]);
+                SetCurrentCulture(e.Args[0]);
             }
 
             // The main window is created only after the culture is chosen.

@@ -166,13 +166,12 @@ namespace SBSettingApp
             string transtr;
             int retflag;
 
-            // Replaced by ResponseWait, which always allocates a fresh 29-slot array.
-            string[] responseparam = new string[29];
+            string[] responseparam;
 
             // Counts response lines: with the "OK" slot skipped, lines 0 to 27 are scanned for
             // each parameter number.
             int paramsize = 29; //(No.3(3)+No.10(15+1)+No.18(9+1)+No.27(10)+NULL(1))
-            string[] fbuf = new string[24];
+            string[] fbuf;
             char[] delimiter = new char[] { ',', '\r', '\n' };
 
             if (openflag == false)

@@ -41,8 +41,7 @@ namespace SBSettingApp
                 //「テキストファイル」が選択されているようにする
                 sfd.FilterIndex = 1;
                 //ダイアログを表示する
-                DialogResult result1 = sfd.ShowDialog();
-                if (result1 == DialogResult.OK)
+                if (sfd.ShowDialog() == DialogResult.OK)
                 {
                     string strFileName = sfd.FileName;
                     // If writing fails, the exception is caught below and false is returned; the
@@ -91,7 +90,7 @@ namespace SBSettingApp
             string[] strtmp = new string[29];
             bool result = false;
             int i;
-            string[] fbuf = new string[24];
+            string[] fbuf;
             char[] delimiter = new char[] { ',', '\r', '\n' };
             StreamReader tr = null;
 

@@ -142,8 +142,7 @@ namespace SBSettingApp
             try
             {
                 this.port.WriteLine(str);
-                string str2 = "WriteLine = " + str;
-                Console.WriteLine(str2);
+                Console.WriteLine("WriteLine = " + str);
 
             }
             catch (Exception)
