@@ -165,12 +165,10 @@ namespace SBSettingApp
 
             int i;
             int tmpcnt = 0;
-            int tmpcnt2 = 0;
             // model lists the distinct values in order of first appearance, with room for five:
-            // the four models and "-1" for an unselected port. tmpcnt indexes the run being read,
-            // and tmpcnt2 always moves with it.
+            // the four models and "-1" for an unselected port. tmpcnt indexes the run being read.
             string[] model = new string[5];
-            bool flg_9999 = false;
+            bool flg_error = false;
             bool flg_new = true;
 
             // The first port opens the first run.
@@ -184,24 +182,24 @@ namespace SBSettingApp
                 // but 0,1,0 fails at the third port because "0" equals model[0].
                 if (word[i] != model[tmpcnt])
                 {
-                    if (tmpcnt2 >= 3 && word[i] == model[3])
+                    if (tmpcnt >= 3 && word[i] == model[3])
                     {
-                        flg_9999 = true;
+                        flg_error = true;
                         break;
                     }
-                    else if (tmpcnt2 >= 2 && word[i] == model[2])
+                    else if (tmpcnt >= 2 && word[i] == model[2])
                     {
-                        flg_9999 = true;
+                        flg_error = true;
                         break;
                     }
-                    else if (tmpcnt2 >= 1 && word[i] == model[1])
+                    else if (tmpcnt >= 1 && word[i] == model[1])
                     {
-                        flg_9999 = true;
+                        flg_error = true;
                         break;
                     }
-                    else if (tmpcnt2 >= 0 && word[i] == model[0])
+                    else if (tmpcnt >= 0 && word[i] == model[0])
                     {
-                        flg_9999 = true;
+                        flg_error = true;
                         break;
                     }
                     else
@@ -219,7 +217,6 @@ namespace SBSettingApp
                         if (flg_new)
                         {
                             tmpcnt++;
-                            tmpcnt2++;
                             model[tmpcnt] = word[i];
                         }
                     }
@@ -227,7 +224,7 @@ namespace SBSettingApp
             }
             // On failure the dialog stays open with its selections, and nothing is written to the
             // parent.
-            if (flg_9999)
+            if (flg_error)
             {
                 MessageBox.Show("設定が間違っています。\n再度設定を行ってください。\n（ﾋﾝﾄ：同一モデルは連続して設定してください）");
             }
