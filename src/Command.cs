@@ -170,7 +170,7 @@ namespace SBSettingApp
 
             // Counts response lines: with the "OK" slot skipped, lines 0 to 27 are scanned for
             // each parameter number.
-            int paramsize = 29; //(No.3(3)+No.10(15+1)+No.18(9+1)+No.27(10)+NULL(1))
+            int paramsize = CONST.SB_PARAMETER_NUM; //(No.3(3)+No.10(15+1)+No.18(9+1)+No.27(10)+NULL(1))
             string[] fbuf;
             char[] delimiter = new char[] { ',', '\r', '\n' };
 

@@ -87,7 +87,7 @@ namespace SBSettingApp
         /// </summary>
         public bool FileReader(ref string[] param)
         {
-            string[] strtmp = new string[29];
+            string[] strtmp = new string[CONST.SB_PARAMETER_NUM];
             bool result = false;
             int i;
             string[] fbuf;
